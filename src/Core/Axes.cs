@@ -74,11 +74,7 @@ namespace VASA.Core
     public Point UpperVoxelCorner(List<int> voxelIndices, int voxelLOD)
     {
       TypesCLI.ValidateLOD(voxelLOD);
-      // The caller's list is incremented in place, so the indices passed in are changed after this
-      // call.
-      voxelIndices[0]++;
-      voxelIndices[1]++;
-      voxelIndices[2]++;
+      voxelIndices = new List<int>{voxelIndices[0] + 1, voxelIndices[1] + 1, voxelIndices[2] + 1};
       //native call
       List<double> upperCorner = axesCLI_.VoxelCorner(voxelIndices, voxelLOD);
       return Point.ByCoordinates(upperCorner[0], upperCorner[1], upperCorner[2]);

@@ -1,0 +1,172 @@
+using System;
+using System.Collections.Generic;
+
+namespace VasaCLI
+{
+    /// <summary>
+    /// A binary voxel grid at its finest LOD over its extents at that LOD. Reads at another LOD
+    /// follow the LOD rule: a coarser voxel is filled when any finest voxel inside it is, a finer
+    /// voxel takes the value of the finest voxel that holds it.
+    /// </summary>
+    public class VoxelModelCLI
+    {
+        public readonly AxesCLI axesCLI_;
+        internal readonly ExtentsCLI extents_;
+        internal readonly bool[] voxels_;
+
+        public VoxelModelCLI(ExtentsCLI extents, int finestLOD, double voxelLimit)
+            : this(Limited(extents.CoveringAt(TypesCLI.ValidateLOD(finestLOD)), voxelLimit))
+        {
+        }
+
+        public VoxelModelCLI(List<double> trianglesAsNineNumbers, double coarseVoxelWidth, int verticalLOD, int finestLOD, double voxelLimit)
+            : this(trianglesAsNineNumbers, new AxesCLI(coarseVoxelWidth, new List<double> { 0.0, 0.0, 0.0 }, 0.0, verticalLOD), finestLOD, voxelLimit)
+        {
+        }
+
+        public VoxelModelCLI(List<double> trianglesAsNineNumbers, AxesCLI axes, int finestLOD, double voxelLimit)
+            : this(trianglesAsNineNumbers, BoundingExtents(trianglesAsNineNumbers, axes, TypesCLI.ValidateLOD(finestLOD)), finestLOD, voxelLimit)
+        {
+        }
+
+        public VoxelModelCLI(List<double> trianglesAsNineNumbers, ExtentsCLI extents, int finestLOD, double voxelLimit)
+            : this(extents, finestLOD, voxelLimit)
+        {
+            Voxelize(trianglesAsNineNumbers);
+        }
+
+        /// <summary>An empty model over the extents, whose LOD is its finest.</summary>
+        internal VoxelModelCLI(ExtentsCLI extents)
+        {
+            axesCLI_ = extents.axesCLI_;
+            extents_ = extents;
+            voxels_ = new bool[(long)extents.VoxelCount()];
+        }
+
+        public int FinestLOD() { return extents_.lod_; }
+
+        public ExtentsCLI Extents(int voxelLOD) { return extents_.CoveringAt(voxelLOD); }
+
+        private static ExtentsCLI Limited(ExtentsCLI extents, double voxelLimit)
+        {
+            if (extents.VoxelCount() > voxelLimit)
+            {
+                throw new InvalidOperationException($"The voxel model would hold {extents.VoxelCount()} voxels, more than the voxel limit of {voxelLimit}.");
+            }
+            return extents;
+        }
+
+        /// <summary>The voxels at the LOD that hold the bounding box of all vertices in the voxel frame.</summary>
+        private static ExtentsCLI BoundingExtents(List<double> triangles, AxesCLI axes, int finestLOD)
+        {
+            if (triangles.Count < 9)
+            {
+                throw new ArgumentException("The voxel model needs at least one triangle (nine numbers).");
+            }
+            double[] min = { double.MaxValue, double.MaxValue, double.MaxValue };
+            double[] max = { double.MinValue, double.MinValue, double.MinValue };
+            for (int v = 0; v + 2 < triangles.Count / 9 * 9; v += 3)
+            {
+                double[] p = axes.ToFrame(triangles[v], triangles[v + 1], triangles[v + 2]);
+                for (int d = 0; d < 3; d++)
+                {
+                    min[d] = Math.Min(min[d], p[d]);
+                    max[d] = Math.Max(max[d], p[d]);
+                }
+            }
+            return new ExtentsCLI(axes, axes.ContainingVoxel(min, finestLOD), axes.ContainingVoxel(max, finestLOD), finestLOD);
+        }
+
+        /// <summary>
+        /// Fills every voxel holding a point of a triangle: each triangle is cut into a grid of
+        /// pieces whose edges are shorter than half the smallest voxel side, and the voxel holding
+        /// each corner of every piece is filled.
+        /// </summary>
+        private void Voxelize(List<double> t)
+        {
+            double[] size = axesCLI_.VoxelSizes(FinestLOD());
+            double step = Math.Min(size[0], size[2]) / 2.0;
+            for (int m = 0; m + 8 < t.Count; m += 9)
+            {
+                double[] a = axesCLI_.ToFrame(t[m], t[m + 1], t[m + 2]);
+                double[] b = axesCLI_.ToFrame(t[m + 3], t[m + 4], t[m + 5]);
+                double[] c = axesCLI_.ToFrame(t[m + 6], t[m + 7], t[m + 8]);
+                double longest = Math.Max(Distance(a, b), Math.Max(Distance(b, c), Distance(c, a)));
+                int n = (int)Math.Ceiling(longest / step) + 1;
+                var p = new double[3];
+                for (int i = 0; i <= n; i++)
+                {
+                    for (int j = 0; i + j <= n; j++)
+                    {
+                        for (int d = 0; d < 3; d++)
+                        {
+                            p[d] = a[d] + (b[d] - a[d]) * i / n + (c[d] - a[d]) * j / n;
+                        }
+                        int[] v = axesCLI_.ContainingVoxel(p, FinestLOD());
+                        Set(v[0], v[1], v[2], true);
+                    }
+                }
+            }
+        }
+
+        private static double Distance(double[] a, double[] b)
+        {
+            return Math.Sqrt((a[0] - b[0]) * (a[0] - b[0]) + (a[1] - b[1]) * (a[1] - b[1]) + (a[2] - b[2]) * (a[2] - b[2]));
+        }
+
+        /// <summary>A finest voxel; outside the extents counts as empty.</summary>
+        internal bool Get(int i, int j, int k)
+        {
+            return extents_.Contains(i, j, k) && voxels_[extents_.Offset(i, j, k)];
+        }
+
+        /// <summary>Sets a finest voxel; outside the extents is dropped.</summary>
+        internal void Set(int i, int j, int k, bool filled)
+        {
+            if (extents_.Contains(i, j, k))
+            {
+                voxels_[extents_.Offset(i, j, k)] = filled;
+            }
+        }
+
+        /// <summary>A voxel at any LOD, by the LOD rule; outside the extents counts as empty.</summary>
+        internal bool IsFilledAt(int i, int j, int k, int voxelLOD)
+        {
+            int d = FinestLOD() - voxelLOD;
+            if (d <= 0)
+            {
+                return Get(i >> -d, j >> -d, k);
+            }
+            int x1 = Math.Min(((i + 1) << d) - 1, extents_.upper_[0]), y1 = Math.Min(((j + 1) << d) - 1, extents_.upper_[1]);
+            for (int y = Math.Max(j << d, extents_.lower_[1]); y <= y1; y++)
+            {
+                for (int x = Math.Max(i << d, extents_.lower_[0]); x <= x1; x++)
+                {
+                    if (Get(x, y, k))
+                    {
+                        return true;
+                    }
+                }
+            }
+            return false;
+        }
+
+        /// <summary>A new model over the extents (its finest LOD is theirs), each voxel set by the rule.</summary>
+        internal static VoxelModelCLI Build(ExtentsCLI extents, Func<int, int, int, bool> filled)
+        {
+            var model = new VoxelModelCLI(extents);
+            for (int n = 0; n < model.voxels_.Length; n++)
+            {
+                int[] v = extents.Voxel(n);
+                model.voxels_[n] = filled(v[0], v[1], v[2]);
+            }
+            return model;
+        }
+
+        /// <summary>This model read at the extents' LOD over the extents (same axes), by the LOD rule.</summary>
+        internal VoxelModelCLI ReadAt(ExtentsCLI extents)
+        {
+            return Build(extents, (i, j, k) => IsFilledAt(i, j, k, extents.lod_));
+        }
+    }
+}
