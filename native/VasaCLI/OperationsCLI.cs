@@ -24,7 +24,7 @@ namespace VasaCLI
 
     public static class SpecialOperationsCLI
     {
-        public static VoxelModelCLI AutoCrop(VoxelModelCLI voxelModel) { throw Pending.Issue(3); }
+        public static VoxelModelCLI AutoCrop(VoxelModelCLI voxelModel) { return BasicOperationsCLI.Crop(voxelModel, 0, 0, 0, 0, 0, 0); }
 
         public static List<VoxelModelCLI> AutoSplit(VoxelModelCLI voxelModel) { throw Pending.Issue(4); }
 

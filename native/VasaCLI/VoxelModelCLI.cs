@@ -130,25 +130,29 @@ namespace VasaCLI
         }
 
         /// <summary>A voxel at any LOD, by the LOD rule; outside the extents counts as empty.</summary>
-        internal bool IsFilledAt(int i, int j, int k, int voxelLOD)
+        internal bool IsFilledAt(int i, int j, int k, int voxelLOD) { return CountAt(i, j, k, voxelLOD) > 0; }
+
+        /// <summary>
+        /// How many finest voxels inside a voxel at the LOD are filled; at a finer LOD, its
+        /// parent's 0 or 1.
+        /// </summary>
+        internal int CountAt(int i, int j, int k, int voxelLOD)
         {
             int d = FinestLOD() - voxelLOD;
             if (d <= 0)
             {
-                return Get(i >> -d, j >> -d, k);
+                return Get(i >> -d, j >> -d, k) ? 1 : 0;
             }
+            int count = 0;
             int x1 = Math.Min(((i + 1) << d) - 1, extents_.upper_[0]), y1 = Math.Min(((j + 1) << d) - 1, extents_.upper_[1]);
             for (int y = Math.Max(j << d, extents_.lower_[1]); y <= y1; y++)
             {
                 for (int x = Math.Max(i << d, extents_.lower_[0]); x <= x1; x++)
                 {
-                    if (Get(x, y, k))
-                    {
-                        return true;
-                    }
+                    count += Get(x, y, k) ? 1 : 0;
                 }
             }
-            return false;
+            return count;
         }
 
         /// <summary>A new model over the extents (its finest LOD is theirs), each voxel set by the rule.</summary>
