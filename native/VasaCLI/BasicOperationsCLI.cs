@@ -124,7 +124,6 @@ namespace VasaCLI
     {
         private static readonly Dictionary<int, string> parts = new Dictionary<int, string>
         {
-            { 4, "fill, boolean and special operations" },
             { 5, "surface and proximity operations" },
             { 6, "visibility operations" },
             { 7, "pathfinding" },

@@ -2,35 +2,6 @@ using System.Collections.Generic;
 
 namespace VasaCLI
 {
-    public static class FillOperationsCLI
-    {
-        public static VoxelModelCLI FillExposedRegions(VoxelModelCLI voxelModel) { throw Pending.Issue(4); }
-
-        public static VoxelModelCLI FillEnclosedRegions(VoxelModelCLI voxelModel) { throw Pending.Issue(4); }
-
-        public static VoxelModelCLI FillFromPoint(VoxelModelCLI voxelModel, List<double> point) { throw Pending.Issue(4); }
-    }
-
-    public static class SolidOperationsCLI
-    {
-        public static VoxelModelCLI Union(List<VoxelModelCLI> voxelModels, int voxelLOD, bool autoAdjustExtents) { throw Pending.Issue(4); }
-
-        public static VoxelModelCLI Intersect(List<VoxelModelCLI> voxelModels, int voxelLOD, bool autoAdjustExtents) { throw Pending.Issue(4); }
-
-        public static VoxelModelCLI Subtract(VoxelModelCLI voxelModel0, VoxelModelCLI voxelModel1, int voxelLOD, bool autoAdjustExtents) { throw Pending.Issue(4); }
-
-        public static VoxelModelCLI Invert(VoxelModelCLI voxelModel) { throw Pending.Issue(4); }
-    }
-
-    public static class SpecialOperationsCLI
-    {
-        public static VoxelModelCLI AutoCrop(VoxelModelCLI voxelModel) { return BasicOperationsCLI.Crop(voxelModel, 0, 0, 0, 0, 0, 0); }
-
-        public static List<VoxelModelCLI> AutoSplit(VoxelModelCLI voxelModel) { throw Pending.Issue(4); }
-
-        public static List<VoxelModelCLI> DensityMap(List<VoxelModelCLI> voxelModels, List<double> weights, List<double> levels, int voxelLOD) { throw Pending.Issue(4); }
-    }
-
     public static class SurfaceOperationsCLI
     {
         public static VoxelModelCLI ExpandByOneVoxel(VoxelModelCLI voxelModel, int horizontalAdjacency, int verticalAdjacency, VoxelModelCLI guideVoxels, bool autoAdjustExtents) { throw Pending.Issue(5); }
