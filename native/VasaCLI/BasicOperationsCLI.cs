@@ -124,7 +124,6 @@ namespace VasaCLI
     {
         private static readonly Dictionary<int, string> parts = new Dictionary<int, string>
         {
-            { 6, "visibility operations" },
             { 7, "pathfinding" },
         };
 
