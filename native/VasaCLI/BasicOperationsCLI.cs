@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 
 namespace VasaCLI
 {
@@ -116,20 +115,6 @@ namespace VasaCLI
                 return voxelModel.ReadAt(extents);
             }
             return VoxelModelCLI.Build(extents, (i, j, k) => 2 * voxelModel.CountAt(i, j, k, newFinestLOD) >= 1 << (2 * d));
-        }
-    }
-
-    /// <summary>The placeholders of the parts that later issues implement.</summary>
-    internal static class Pending
-    {
-        private static readonly Dictionary<int, string> parts = new Dictionary<int, string>
-        {
-            { 7, "pathfinding" },
-        };
-
-        internal static NotImplementedException Issue(int issue)
-        {
-            return new NotImplementedException($"Not implemented yet: issue {issue} ({parts[issue]}).");
         }
     }
 }
