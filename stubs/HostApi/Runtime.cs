@@ -7,9 +7,7 @@ namespace Autodesk.DesignScript.Runtime
     [AttributeUsage(AttributeTargets.Parameter)]
     public class DefaultArgumentAttribute : Attribute
     {
-        public DefaultArgumentAttribute(string argument) { Argument = argument; }
-
-        public string Argument { get; }
+        public DefaultArgumentAttribute(string argument) { }
     }
 
     [AttributeUsage(AttributeTargets.All)]
