@@ -78,8 +78,9 @@ namespace VasaCLI
             var upper = new int[3];
             for (int d = 0; d < 3; d++)
             {
-                lower[d] = (int)Math.Floor(min[d] / size[d]);
-                upper[d] = Math.Max(lower[d], (int)Math.Ceiling(max[d] / size[d]) - 1);
+                // A corner a rounding error past a voxel boundary does not take in the next voxel.
+                lower[d] = (int)Math.Floor(min[d] / size[d] + 1e-9);
+                upper[d] = Math.Max(lower[d], (int)Math.Ceiling(max[d] / size[d] - 1e-9) - 1);
             }
             return Resample(voxelModel, new ExtentsCLI(newAxes, lower, upper, e.lod_));
         }

@@ -56,6 +56,9 @@ public class EditIteratorFileTests
         Assert.Equal(moved.CountFilled(), filled);
         Assert.True(VoxelIterator.ByVoxelModelAndPoint(moved, P(0.5, 0.5, 0.15)).IsFilled());
         Assert.False(VoxelIterator.ByVoxelModelAndPoint(moved, P(0.5, 0.5, 0.5)).IsFilled());
+        VoxelModel quarter = shell.Relocate(Axes.ByCoarseVoxelWidthAndOrigin(1, P(0, 0, 0), 90, 2));
+        Assert.Equal(56, quarter.CountFilled());
+        Assert.Equal(new[] { 0, -4, 0, 3, -1, 3 }, Bounds(quarter.Extents()));
 
         Axes axes = shell.Axes();
         VoxelModel larger = shell.Resize(Extents.ByAxesAndCornerIndices(axes, new List<int> { -1, -1, -1 }, new List<int> { 4, 4, 4 }, 2));
