@@ -60,14 +60,13 @@ namespace VasaCLI
             return exposed;
         }
 
-        /// <summary>A copy of the model with the empty regions that the rule picks filled.</summary>
-        internal static VoxelModelCLI FillEmpty(VoxelModelCLI voxelModel, Func<int[], int, bool> fillRegion)
+        /// <summary>A copy of the model with the empty regions (labelled by Label) that the rule picks filled.</summary>
+        internal static VoxelModelCLI FillEmpty(VoxelModelCLI voxelModel, int[] labels, Func<int, bool> fillRegion)
         {
-            int[] labels = Label(voxelModel, false, out int count);
             VoxelModelCLI result = voxelModel.ReadAt(voxelModel.extents_);
             for (int n = 0; n < labels.Length; n++)
             {
-                result.voxels_[n] |= labels[n] >= 0 && fillRegion(labels, labels[n]);
+                result.voxels_[n] |= labels[n] >= 0 && fillRegion(labels[n]);
             }
             return result;
         }
@@ -79,14 +78,14 @@ namespace VasaCLI
         {
             int[] labels = Regions.Label(voxelModel, false, out int count);
             bool[] exposed = Regions.Exposed(voxelModel.extents_, labels, count);
-            return Regions.FillEmpty(voxelModel, (_, region) => exposed[region]);
+            return Regions.FillEmpty(voxelModel, labels, region => exposed[region]);
         }
 
         public static VoxelModelCLI FillEnclosedRegions(VoxelModelCLI voxelModel)
         {
             int[] labels = Regions.Label(voxelModel, false, out int count);
             bool[] exposed = Regions.Exposed(voxelModel.extents_, labels, count);
-            return Regions.FillEmpty(voxelModel, (_, region) => !exposed[region]);
+            return Regions.FillEmpty(voxelModel, labels, region => !exposed[region]);
         }
 
         /// <summary>Fills the empty region holding the point's voxel; otherwise an unchanged copy.</summary>
@@ -97,8 +96,9 @@ namespace VasaCLI
             {
                 return voxelModel.ReadAt(voxelModel.extents_);
             }
+            int[] labels = Regions.Label(voxelModel, false, out _);
             int start = voxelModel.extents_.Offset(v[0], v[1], v[2]);
-            return Regions.FillEmpty(voxelModel, (labels, region) => region == labels[start]);
+            return Regions.FillEmpty(voxelModel, labels, region => region == labels[start]);
         }
     }
 
