@@ -141,10 +141,10 @@ namespace VasaCLI
                     for (int j = v[1]; j <= y1; j++)
                         for (int i = v[0]; i <= x1; i++)
                             left[e.Offset(i, j, k)] = false;
-                ExposedFaces.CheckLimit(cuboids.Count / 6 + 1, cuboidLimit, "cuboids");
                 cuboids.AddRange(grid.axesCLI_.FramePointToWorld((v[0] + x1 + 1) / 2.0, (v[1] + y1 + 1) / 2.0, (v[2] + z1 + 1) / 2.0, voxelLOD));
                 cuboids.AddRange(new[] { (x1 - v[0] + 1) * size[0], (y1 - v[1] + 1) * size[1], (z1 - v[2] + 1) * size[2] });
             }
+            ExposedFaces.CheckLimit(cuboids.Count / 6, cuboidLimit, "cuboids");
             return cuboids;
         }
     }

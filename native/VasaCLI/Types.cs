@@ -44,7 +44,7 @@ namespace VasaCLI
             coarseVoxelWidth_ = coarseVoxelWidth;
             origin_ = new[] { voxelOrigin[0], voxelOrigin[1], voxelOrigin[2] };
             rotation_ = voxelRotation;
-            verticalLOD_ = verticalLOD;
+            verticalLOD_ = TypesCLI.ValidateLOD(verticalLOD);
         }
 
         public List<double> VoxelOrigin() { return new List<double>(origin_); }

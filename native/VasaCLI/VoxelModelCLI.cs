@@ -78,40 +78,130 @@ namespace VasaCLI
         }
 
         /// <summary>
-        /// Fills every voxel holding a point of a triangle: each triangle is cut into a grid of
-        /// pieces whose edges are shorter than half the smallest voxel side, and the voxel holding
-        /// each corner of every piece is filled.
+        /// Fills every voxel holding a point of a triangle: the triangle's bounding voxels are
+        /// halved, block by block, keeping only the blocks that it meets, down to single voxels.
         /// </summary>
         private void Voxelize(List<double> t)
         {
-            double[] size = axesCLI_.VoxelSizes(FinestLOD());
-            double step = Math.Min(size[0], size[2]) / 2.0;
+            int lod = FinestLOD();
             for (int m = 0; m + 8 < t.Count; m += 9)
             {
-                double[] a = axesCLI_.ToFrame(t[m], t[m + 1], t[m + 2]);
-                double[] b = axesCLI_.ToFrame(t[m + 3], t[m + 4], t[m + 5]);
-                double[] c = axesCLI_.ToFrame(t[m + 6], t[m + 7], t[m + 8]);
-                double longest = Math.Max(Distance(a, b), Math.Max(Distance(b, c), Distance(c, a)));
-                int n = (int)Math.Ceiling(longest / step) + 1;
-                var p = new double[3];
-                for (int i = 0; i <= n; i++)
+                double[][] v =
                 {
-                    for (int j = 0; i + j <= n; j++)
-                    {
-                        for (int d = 0; d < 3; d++)
-                        {
-                            p[d] = a[d] + (b[d] - a[d]) * i / n + (c[d] - a[d]) * j / n;
-                        }
-                        int[] v = axesCLI_.ContainingVoxel(p, FinestLOD());
-                        Set(v[0], v[1], v[2], true);
-                    }
+                    axesCLI_.ToFrame(t[m], t[m + 1], t[m + 2]),
+                    axesCLI_.ToFrame(t[m + 3], t[m + 4], t[m + 5]),
+                    axesCLI_.ToFrame(t[m + 6], t[m + 7], t[m + 8]),
+                };
+                var min = new double[3];
+                var max = new double[3];
+                for (int d = 0; d < 3; d++)
+                {
+                    min[d] = Math.Min(v[0][d], Math.Min(v[1][d], v[2][d]));
+                    max[d] = Math.Max(v[0][d], Math.Max(v[1][d], v[2][d]));
+                }
+                int[] lower = axesCLI_.ContainingVoxel(min, lod), upper = axesCLI_.ContainingVoxel(max, lod);
+                bool inside = true;
+                for (int d = 0; d < 3; d++)
+                {
+                    lower[d] = Math.Max(lower[d], extents_.lower_[d]);
+                    upper[d] = Math.Min(upper[d], extents_.upper_[d]);
+                    inside &= lower[d] <= upper[d];
+                }
+                if (inside)
+                {
+                    FillMet(v, axesCLI_.VoxelSizes(lod), lower, upper);
                 }
             }
         }
 
-        private static double Distance(double[] a, double[] b)
+        /// <summary>Fills the voxels from lower to upper (inclusive) that the triangle meets.</summary>
+        private void FillMet(double[][] v, double[] size, int[] lower, int[] upper)
         {
-            return Math.Sqrt((a[0] - b[0]) * (a[0] - b[0]) + (a[1] - b[1]) * (a[1] - b[1]) + (a[2] - b[2]) * (a[2] - b[2]));
+            if (!Meets(v, size, lower, upper))
+            {
+                return;
+            }
+            int a = 0;
+            for (int d = 1; d < 3; d++)
+            {
+                if (upper[d] - lower[d] > upper[a] - lower[a])
+                {
+                    a = d;
+                }
+            }
+            if (lower[a] == upper[a])
+            {
+                Set(lower[0], lower[1], lower[2], true);
+                return;
+            }
+            int[] upperHalf = (int[])upper.Clone(), lowerHalf = (int[])lower.Clone();
+            upperHalf[a] = (lower[a] + upper[a]) >> 1;
+            lowerHalf[a] = upperHalf[a] + 1;
+            FillMet(v, size, lower, upperHalf);
+            FillMet(v, size, lowerHalf, upper);
+        }
+
+        /// <summary>
+        /// Whether the triangle holds a point of the block of voxels, by separating axes: the frame
+        /// axes, the triangle's normal and its edges crossed with the frame axes. The block holds its
+        /// lower faces and not its upper ones, which are pulled in by a billionth of a voxel.
+        /// </summary>
+        private static bool Meets(double[][] v, double[] size, int[] lower, int[] upper)
+        {
+            var q = new double[3][];
+            var span = new double[3];
+            for (int n = 0; n < 3; n++)
+            {
+                q[n] = new double[3];
+                for (int d = 0; d < 3; d++)
+                {
+                    q[n][d] = v[n][d] - lower[d] * size[d];
+                }
+            }
+            for (int d = 0; d < 3; d++)
+            {
+                span[d] = (upper[d] + 1) * size[d] - lower[d] * size[d] - 1e-9 * size[d];
+            }
+            var axes = new List<double[]> { new[] { 1.0, 0, 0 }, new[] { 0, 1.0, 0 }, new[] { 0, 0, 1.0 } };
+            var edges = new double[3][];
+            for (int n = 0; n < 3; n++)
+            {
+                edges[n] = new double[3];
+                for (int d = 0; d < 3; d++)
+                {
+                    edges[n][d] = q[(n + 1) % 3][d] - q[n][d];
+                }
+            }
+            axes.Add(Cross(edges[0], edges[1]));
+            foreach (double[] e in edges)
+            {
+                for (int d = 0; d < 3; d++)
+                {
+                    axes.Add(Cross(e, axes[d]));
+                }
+            }
+            foreach (double[] axis in axes)
+            {
+                double lo = double.MaxValue, hi = double.MinValue, boxLo = 0.0, boxHi = 0.0;
+                for (int n = 0; n < 3; n++)
+                {
+                    double p = axis[0] * q[n][0] + axis[1] * q[n][1] + axis[2] * q[n][2];
+                    lo = Math.Min(lo, p);
+                    hi = Math.Max(hi, p);
+                    boxLo += Math.Min(0.0, axis[n] * span[n]);
+                    boxHi += Math.Max(0.0, axis[n] * span[n]);
+                }
+                if (lo > boxHi || hi < boxLo)
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
+
+        private static double[] Cross(double[] a, double[] b)
+        {
+            return new[] { a[1] * b[2] - a[2] * b[1], a[2] * b[0] - a[0] * b[2], a[0] * b[1] - a[1] * b[0] };
         }
 
         /// <summary>A finest voxel; outside the extents counts as empty.</summary>

@@ -18,7 +18,7 @@ namespace Autodesk.DesignScript.Geometry
             throw new NotSupportedException("The host stand-in translates only cuboids.");
         }
 
-        public void Tessellate(IRenderPackage package, TessellationParameters parameters)
+        public virtual void Tessellate(IRenderPackage package, TessellationParameters parameters)
         {
             List<double> triangles = Triangles();
             for (int i = 0; i + 2 < triangles.Count; i += 3)
@@ -41,6 +41,16 @@ namespace Autodesk.DesignScript.Geometry
             return area;
         }
 
+        /// <summary>Sends the points as one line strip, as the host sends a curve.</summary>
+        internal static void SendLineStrip(IRenderPackage package, Point[] points)
+        {
+            foreach (Point p in points)
+            {
+                package.AddLineStripVertex(p.X, p.Y, p.Z);
+            }
+            package.AddLineStripVertexCount(points.Length);
+        }
+
         public void Dispose() { }
     }
 
@@ -53,6 +63,8 @@ namespace Autodesk.DesignScript.Geometry
         public double Y { get; private set; }
 
         public double Z { get; private set; }
+
+        public override void Tessellate(IRenderPackage package, TessellationParameters parameters) { package.AddPointVertex(X, Y, Z); }
 
         internal double DistanceTo(Point other)
         {
@@ -78,6 +90,8 @@ namespace Autodesk.DesignScript.Geometry
         public Point StartPoint { get; private set; }
 
         public Point EndPoint { get; private set; }
+
+        public override void Tessellate(IRenderPackage package, TessellationParameters parameters) { SendLineStrip(package, new[] { StartPoint, EndPoint }); }
     }
 
     public class PolyCurve : Geometry
@@ -97,6 +111,8 @@ namespace Autodesk.DesignScript.Geometry
         }
 
         public Point[] Points { get; protected set; }
+
+        public override void Tessellate(IRenderPackage package, TessellationParameters parameters) { SendLineStrip(package, Points); }
 
         public double Length
         {

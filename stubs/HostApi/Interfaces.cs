@@ -20,6 +20,12 @@ namespace Autodesk.DesignScript.Interfaces
         void AddTriangleVertexNormal(double x, double y, double z);
 
         void AddTriangleVertexUV(double u, double v);
+
+        void AddPointVertex(double x, double y, double z);
+
+        void AddLineStripVertex(double x, double y, double z);
+
+        void AddLineStripVertexCount(int n);
     }
 
     public class TessellationParameters
@@ -50,5 +56,11 @@ namespace Autodesk.DesignScript.Interfaces
         public void AddTriangleVertexNormal(double x, double y, double z) { TriangleVertexNormals.AddRange(new[] { x, y, z }); }
 
         public void AddTriangleVertexUV(double u, double v) { }
+
+        public void AddPointVertex(double x, double y, double z) { }
+
+        public void AddLineStripVertex(double x, double y, double z) { }
+
+        public void AddLineStripVertexCount(int n) { }
     }
 }

@@ -103,6 +103,32 @@ public class CoreTests
 
         Assert.Throws<InvalidOperationException>(() => VoxelModel.ByTriangles(quad, 1, 2, 4, 100));
         Assert.Throws<ArgumentException>(() => VoxelModel.ByTriangles(new List<double> { 1, 2, 3 }, 1));
+        Assert.Throws<ArgumentOutOfRangeException>(() => VoxelModel.ByTriangles(quad, 1, 8));
+    }
+
+    [Fact]
+    public void TrianglesFillTheVoxelsTheyOnlyClip()
+    {
+        // The corner of voxel (0, 0, 0) holds (0.02, 0.02, 0.5), which no sample need reach.
+        Assert.Equal(4, VoxelModel.ByTriangles(new List<double> { -0.2, 0.3, 0.5, -0.2, -0.2, 0.5, 0.3, -0.2, 0.5 }, 4, 2, 2).CountFilled());
+
+        // A square of side 3 turned 30 degrees meets 17 voxels.
+        double c = 1.5 * Math.Cos(Math.PI / 6), s = 1.5 * Math.Sin(Math.PI / 6);
+        Point[] p = { P(5.1 - c + s, 5.2 - s - c, 0.5), P(5.1 + c + s, 5.2 + s - c, 0.5), P(5.1 + c - s, 5.2 + s + c, 0.5), P(5.1 - c - s, 5.2 - s + c, 0.5) };
+        List<double> square = new[] { p[0], p[1], p[2], p[0], p[2], p[3] }.SelectMany(q => new[] { q.X, q.Y, q.Z }).ToList();
+        Assert.Equal(17, VoxelModel.ByTriangles(square, 4, 2, 2).CountFilled());
+    }
+
+    [Fact]
+    public void PointsAndCurvesFromTheHostFillTheVoxelsAlongThem()
+    {
+        VoxelModel point = VoxelModel.ByGeometry(P(2.5, 3.5, 0.5), 4, 2, 2);
+        Assert.Equal(1, point.CountFilled());
+        Assert.Equal(new List<int> { 2, 3, 0 }, point.Extents().LowerIndices());
+
+        PolyCurve bend = PolyCurve.ByPoints(new[] { P(0.5, 0.5, 0.5), P(3.5, 0.5, 0.5), P(3.5, 2.5, 0.5) });
+        Assert.Equal(6, VoxelModel.ByGeometry(bend, 4, 2, 2).CountFilled());
+        Assert.Equal(4, VoxelModel.ByGeometry(Line.ByStartPointEndPoint(P(0.5, 0.5, 0.5), P(3.5, 0.5, 0.5)), 4, 2, 2).CountFilled());
     }
 
     [Fact]
@@ -155,6 +181,7 @@ public class CoreTests
         Assert.Equal((1, 1, 0.25), (cuboids[0].Width, cuboids[0].Length, cuboids[0].Height));
         Near(0.5, 0.5, 0.125, cuboids[0].Centroid());
         Assert.Single(Shell().ToCuboids(1));
+        Assert.StartsWith($"The result would hold {cuboids.Count} cuboids, more than the limit of 3.", Assert.Throws<InvalidOperationException>(() => Shell().ToCuboids(-1, 3)).Message);
 
         // Two voxels along the frame's X, turned 90 degrees, stand along world Y.
         Axes turned = Axes.ByCoarseVoxelWidthAndOrigin(1, P(10, 0, 0), 90, 0);
