@@ -7,7 +7,8 @@ namespace VasaCLI
     /// <summary>
     /// The traversable voxels of a model at a LOD for an agent: empty voxels over a filled one,
     /// clear within agentDiameterOffset / 2 voxels on their level and the agentHeightOffset - 1
-    /// levels above (outside the extents counts as empty).
+    /// levels above (outside the extents counts as empty); on their own level, a filled voxel with
+    /// an empty one above it is a step of one level that the agent climbs, and does not block.
     /// </summary>
     public class PathModelCLI
     {
@@ -29,7 +30,8 @@ namespace VasaCLI
             VoxelModelCLI grid = voxelModel.ReadAt(extents);
             List<int[]> disc = SurfaceOperationsCLI.Disc(agentDiameterOffset);
             traversable_ = VoxelModelCLI.Build(extents, (i, j, k) => !grid.Get(i, j, k) && grid.Get(i, j, k - 1)
-                && Enumerable.Range(0, Math.Max(1, agentHeightOffset)).All(h => disc.All(o => !grid.Get(i + o[0], j + o[1], k + h))));
+                && Enumerable.Range(0, Math.Max(1, agentHeightOffset)).All(h => disc.All(o => !grid.Get(i + o[0], j + o[1], k + h)
+                    || h == 0 && !grid.Get(i + o[0], j + o[1], k + 1))));
         }
 
         public int VoxelLOD() { return traversable_.FinestLOD(); }

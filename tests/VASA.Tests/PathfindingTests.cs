@@ -85,4 +85,23 @@ public class PathfindingTests
         Assert.False(none.IsValid());
         Assert.Equal((0, -1.0, true), (none.PointsFromSampleToSource().Count, none.PathLength(), none.PathVoxels().IsEmpty()));
     }
+
+    [Fact]
+    public void TheDefaultAgentClimbsAStepOfOneLevelButNotOfTwo()
+    {
+        // Voxels 0.25 wide and high: a floor at level 0 over X 0-4, a raised floor over X 4-8.
+        PathModel Steps(int levels) => PathModel.ByVoxelModel(VoxelModel.ByTriangles(
+            Quad(0.1, 0.1, 3.9, 3.9, 0.1).Concat(Quad(4, 0.1, 7.9, 3.9, 0.1 + 0.25 * levels)).ToList(), 1, 2, 2), -1, 7, 4, true);
+        Point lower = P(1.125, 2.125, 0.3);
+        Point upper = P(6.125, 2.125, 0.55);
+
+        // 20 voxels along X, one of them climbing a level.
+        Assert.Equal(19 * 0.25 + Math.Sqrt(2) * 0.25, DistanceField.ByPathModelAndSourcePoint(Steps(1), lower).SampleDistance(upper), 9);
+        List<Point> path = Path.ByPathModelAndPoints(Steps(1), lower, upper).PointsFromSourceToSample();
+        Assert.Equal(new[] { 0.375, 0.625 }, path.Select(p => p.Z).Distinct());
+
+        Assert.Equal(-1, DistanceField.ByPathModelAndSourcePoint(Steps(2), lower).SampleDistance(P(6.125, 2.125, 0.8)));
+        Assert.False(Path.ByPathModelAndPoints(Steps(2), lower, P(6.125, 2.125, 0.8)).IsValid());
+        Assert.True(Holds(Steps(2).TraversableVoxels(), 6.125, 2.125, 0.8));
+    }
 }
