@@ -84,6 +84,7 @@ namespace VasaCLI
         private void Voxelize(List<double> t)
         {
             int lod = FinestLOD();
+            double[] size = axesCLI_.VoxelSizes(lod);
             for (int m = 0; m + 8 < t.Count; m += 9)
             {
                 double[][] v =
@@ -109,15 +110,15 @@ namespace VasaCLI
                 }
                 if (inside)
                 {
-                    FillMet(v, axesCLI_.VoxelSizes(lod), lower, upper);
+                    FillMet(v, SeparatingAxes(v), size, lower, upper);
                 }
             }
         }
 
         /// <summary>Fills the voxels from lower to upper (inclusive) that the triangle meets.</summary>
-        private void FillMet(double[][] v, double[] size, int[] lower, int[] upper)
+        private void FillMet(double[][] v, List<double[]> axes, double[] size, int[] lower, int[] upper)
         {
-            if (!Meets(v, size, lower, upper))
+            if (!Meets(v, axes, size, lower, upper))
             {
                 return;
             }
@@ -137,16 +138,40 @@ namespace VasaCLI
             int[] upperHalf = (int[])upper.Clone(), lowerHalf = (int[])lower.Clone();
             upperHalf[a] = (lower[a] + upper[a]) >> 1;
             lowerHalf[a] = upperHalf[a] + 1;
-            FillMet(v, size, lower, upperHalf);
-            FillMet(v, size, lowerHalf, upper);
+            FillMet(v, axes, size, lower, upperHalf);
+            FillMet(v, axes, size, lowerHalf, upper);
+        }
+
+        /// <summary>The frame axes, the triangle's normal and its edges crossed with the frame axes.</summary>
+        private static List<double[]> SeparatingAxes(double[][] v)
+        {
+            var axes = new List<double[]> { new[] { 1.0, 0, 0 }, new[] { 0, 1.0, 0 }, new[] { 0, 0, 1.0 } };
+            var edges = new double[3][];
+            for (int n = 0; n < 3; n++)
+            {
+                edges[n] = new double[3];
+                for (int d = 0; d < 3; d++)
+                {
+                    edges[n][d] = v[(n + 1) % 3][d] - v[n][d];
+                }
+            }
+            axes.Add(Cross(edges[0], edges[1]));
+            foreach (double[] e in edges)
+            {
+                for (int d = 0; d < 3; d++)
+                {
+                    axes.Add(Cross(e, axes[d]));
+                }
+            }
+            return axes;
         }
 
         /// <summary>
-        /// Whether the triangle holds a point of the block of voxels, by separating axes: the frame
-        /// axes, the triangle's normal and its edges crossed with the frame axes. The block holds its
-        /// lower faces and not its upper ones, which are pulled in by a billionth of a voxel.
+        /// Whether the triangle holds a point of the block of voxels, as no separating axis parts
+        /// them. The block holds its lower faces and not its upper ones, which are pulled in by a
+        /// billionth of a voxel.
         /// </summary>
-        private static bool Meets(double[][] v, double[] size, int[] lower, int[] upper)
+        private static bool Meets(double[][] v, List<double[]> axes, double[] size, int[] lower, int[] upper)
         {
             var q = new double[3][];
             var span = new double[3];
@@ -161,24 +186,6 @@ namespace VasaCLI
             for (int d = 0; d < 3; d++)
             {
                 span[d] = (upper[d] + 1) * size[d] - lower[d] * size[d] - 1e-9 * size[d];
-            }
-            var axes = new List<double[]> { new[] { 1.0, 0, 0 }, new[] { 0, 1.0, 0 }, new[] { 0, 0, 1.0 } };
-            var edges = new double[3][];
-            for (int n = 0; n < 3; n++)
-            {
-                edges[n] = new double[3];
-                for (int d = 0; d < 3; d++)
-                {
-                    edges[n][d] = q[(n + 1) % 3][d] - q[n][d];
-                }
-            }
-            axes.Add(Cross(edges[0], edges[1]));
-            foreach (double[] e in edges)
-            {
-                for (int d = 0; d < 3; d++)
-                {
-                    axes.Add(Cross(e, axes[d]));
-                }
             }
             foreach (double[] axis in axes)
             {
