@@ -37,9 +37,9 @@ namespace VasaCLI
 
         public AxesCLI(double coarseVoxelWidth, List<double> voxelOrigin, double voxelRotation, int verticalLOD)
         {
-            if (!(coarseVoxelWidth > 0.0))
+            if (!(coarseVoxelWidth > 0.0) || double.IsInfinity(coarseVoxelWidth))
             {
-                throw new ArgumentException($"The coarse voxel width must be greater than 0, not {coarseVoxelWidth}.");
+                throw new ArgumentException($"The coarse voxel width must be finite and greater than 0, not {coarseVoxelWidth}.");
             }
             coarseVoxelWidth_ = coarseVoxelWidth;
             origin_ = new[] { voxelOrigin[0], voxelOrigin[1], voxelOrigin[2] };

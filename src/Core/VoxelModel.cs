@@ -194,6 +194,7 @@ namespace VASA.Core
                // Translate returns Geometry, and the cast relies on translating a Cuboid giving
                // back a Cuboid.
                cuboids.Add((Cuboid)unrotatedCuboid.Translate(x, y, z));
+               unrotatedCuboid.Dispose();
             }
             return cuboids;
         }

@@ -1,3 +1,4 @@
+using System;
 using DynamoUnits;
 
 namespace VASA.Utils
@@ -101,7 +102,7 @@ namespace VASA.Utils
         /// <param name="unit">Length Unit.</param>
         internal Length(double number, Unit unit)
         {
-            number_ = number;
+            number_ = Math.Max(0.0, number);
             unit_ = unit;
         }
     }
