@@ -178,10 +178,10 @@ namespace VASA.Iterators
         /// <summary>
         /// Constructor for a C++ slice iterator.
         /// </summary>
-        /// <param name="SliceIteratorCLI">C++ slice iterator.</param>
-        internal SliceIterator(SliceIteratorCLI SliceIteratorCLI)
+        /// <param name="sliceIteratorCLI">C++ slice iterator.</param>
+        internal SliceIterator(SliceIteratorCLI sliceIteratorCLI)
         {
-            sliceIteratorCLI_ = SliceIteratorCLI;
+            sliceIteratorCLI_ = sliceIteratorCLI;
         }
 
         /// <summary>

@@ -155,10 +155,10 @@ namespace VASA.Iterators
         /// <summary>
         /// Constructor for a C++ voxel iterator.
         /// </summary>
-        /// <param name="VoxelIteratorCLI">C++ voxel iterator.</param>
-        internal VoxelIterator(VoxelIteratorCLI VoxelIteratorCLI)
+        /// <param name="voxelIteratorCLI">C++ voxel iterator.</param>
+        internal VoxelIterator(VoxelIteratorCLI voxelIteratorCLI)
         {
-            voxelIteratorCLI_ = VoxelIteratorCLI;
+            voxelIteratorCLI_ = voxelIteratorCLI;
         }
 
         /// <summary>
