@@ -84,8 +84,8 @@ namespace VASA.Core
     {
       TypesCLI.ValidateLOD(voxelLOD);
       //native call
-      List<double> vxlCtr = axesCLI_.VoxelCenter(voxelIndices, voxelLOD);
-      return Point.ByCoordinates(vxlCtr[0], vxlCtr[1], vxlCtr[2]);
+      List<double> voxelCenter = axesCLI_.VoxelCenter(voxelIndices, voxelLOD);
+      return Point.ByCoordinates(voxelCenter[0], voxelCenter[1], voxelCenter[2]);
     }
 
     /// <summary>

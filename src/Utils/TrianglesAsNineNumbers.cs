@@ -34,15 +34,15 @@ namespace VASA.Utils
         /// <search>FromGeometry,TrianglesAsNineNumbers,ToMesh</search>
         public static List<double> FromGeometry(Geometry geometry)
         {
-            VoxelModelRenderPackage rpo = new VoxelModelRenderPackage();
+            VoxelModelRenderPackage renderPackage = new VoxelModelRenderPackage();
             // A negative tolerance together with a cap of 512 divisions is handed to Tessellate;
             // the render package below collects only the triangle output.
-            TessellationParameters tsp = new TessellationParameters { Tolerance = -1.0, MaxTessellationDivisions = 512 };
-            // Tessellate fills rpo through the IRenderPackage callbacks, and only triangle and
+            TessellationParameters tessellationParameters = new TessellationParameters { Tolerance = -1.0, MaxTessellationDivisions = 512 };
+            // Tessellate fills renderPackage through the IRenderPackage callbacks, and only triangle and
             // point data reach the flat list.
-            geometry.Tessellate(rpo, tsp);
+            geometry.Tessellate(renderPackage, tessellationParameters);
             // The returned list is the render package's own storage, not a copy.
-            return rpo.TrianglesAsNineNumbers();
+            return renderPackage.TrianglesAsNineNumbers();
         }
 
         /// <summary>
